@@ -44,9 +44,8 @@ namespace Cyravio.XML
             {
                 if (Utils.FileExists(strPath) == false)
                 {
-                    // Takes the text after the last backslash as the file name; a path using "/"
-                    // yields the whole path here.
-                    string fileName = strPath.Substring(strPath.LastIndexOf("\\") + 1, strPath.Length - (strPath.LastIndexOf("\\") + 1));
+                    // Takes the text after the last directory separator as the file name.
+                    string fileName = Path.GetFileName(strPath);
                     // Removes every occurrence of the file name, so a folder with the same text in
                     // its name is also altered.
                     Utils.CreateDir(strPath.Replace(fileName, ""));
