@@ -58,11 +58,13 @@ public class XmlTests : IDisposable
         xml.InsertNode("root/系统/服务器", "名称", "科研");
         xml.InsertElement("ip", null, "1");
         xml.InsertNode("root/系统/服务器", "名称", "管理");
+        xml.InsertNode("root/系统/备注", null, "说明");
         xml.Save();
         var doc = new _XML(Path.Combine(dir, "b.xml"), "root").GetObjXmlDoc;
         Assert.Equal(1, doc.SelectNodes("root/系统").Count);
         Assert.Equal(2, doc.SelectNodes("root/系统/服务器").Count);
         Assert.Equal("1", doc.SelectSingleNode("root/系统/服务器[@名称='科研']/ip").InnerText);
+        Assert.Equal("说明", doc.SelectSingleNode("root/系统/备注").InnerText);
     }
 
     [Fact]

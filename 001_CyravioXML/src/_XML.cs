@@ -106,6 +106,7 @@ namespace Cyravio.XML
                     if (i == (Nodearray.Length - 1))
                     {
                         if (strAttribute != null) { objChildNode.SetAttribute(strAttribute, strAbText); }
+                        else objChildNode.InnerText = strAbText;
                     }
                     objRootNode.AppendChild(objChildNode);
                 }
@@ -174,9 +175,9 @@ namespace Cyravio.XML
             XmlNodeList nodes = objXmlDoc.SelectSingleNode(NodeName).ChildNodes;
             foreach (XmlNode node in nodes)
             {
-                // The cast throws if the section holds text or comment nodes besides elements.
-                XmlElement ele = (XmlElement)node;
-                if (ele.Name == EleName)
+                // Text and comment nodes besides the elements are skipped.
+                XmlElement ele = node as XmlElement;
+                if (ele != null && ele.Name == EleName)
                     if (ele.GetAttribute(attribute) == id)
                     {
                         // Returns the first match only; eleIndex counts all child nodes, not only
