@@ -28,7 +28,7 @@ namespace Cyravio.XML
         /// <summary>
         /// InsertNode当前处理的节点层级
         /// </summary>
-        private int i = 1;
+        private int depth = 1;
 
         /// <summary>
         /// 构造函数
@@ -88,36 +88,36 @@ namespace Cyravio.XML
             {
 
                 string[] Nodearray = Utils.SupString(strNodeName, "/");
-                string xmlNoPath = null;
-                // Builds the parent path from the first i segments, e.g. "a/b/c" with i = 2 gives
-                // "a/b" and the child to handle is "c".
-                for (int k = 0; k < i; k++) { xmlNoPath += Nodearray[k]; if (k != i - 1) xmlNoPath += "/"; }
-                XmlNode objRootNode = objXmlDoc.SelectSingleNode(xmlNoPath);
-                XmlNodeList nodes = objRootNode.ChildNodes;
-                bool blNO = false;
-                for (int j = 0; j < nodes.Count; j++) { if (nodes[j].Name.Equals(Nodearray[i])) blNO = true; }
+                string parentPath = null;
+                // Builds the parent path from the first depth segments, e.g. "a/b/c" with depth = 2
+                // gives "a/b" and the child to handle is "c".
+                for (int k = 0; k < depth; k++) { parentPath += Nodearray[k]; if (k != depth - 1) parentPath += "/"; }
+                XmlNode objParentNode = objXmlDoc.SelectSingleNode(parentPath);
+                XmlNodeList nodes = objParentNode.ChildNodes;
+                bool blExists = false;
+                for (int j = 0; j < nodes.Count; j++) { if (nodes[j].Name.Equals(Nodearray[depth])) blExists = true; }
 
                 // A new element is created unless this level is a middle step whose name already
                 // exists here; the last level always gets a new element, so repeated calls add
                 // duplicate leaves.
-                if (!(objRootNode.FirstChild != null && blNO != false && i != (Nodearray.Length - 1)))
+                if (!(objParentNode.FirstChild != null && blExists && depth != (Nodearray.Length - 1)))
                 {
-                    objChildNode = objXmlDoc.CreateElement(Nodearray[i]);
-                    if (i == (Nodearray.Length - 1))
+                    objChildNode = objXmlDoc.CreateElement(Nodearray[depth]);
+                    if (depth == (Nodearray.Length - 1))
                     {
                         if (strAttribute != null) { objChildNode.SetAttribute(strAttribute, strAbText); }
                         else objChildNode.InnerText = strAbText;
                     }
-                    objRootNode.AppendChild(objChildNode);
+                    objParentNode.AppendChild(objChildNode);
                 }
-                i = i + 1;
-                // Recurses one level deeper until the last segment; i carries the depth between
+                depth = depth + 1;
+                // Recurses one level deeper until the last segment; depth is kept between
                 // calls, so InsertNode must not run on two threads or re-enter at once.
-                if (i <= (Nodearray.Length - 1)) InsertNode(strNodeName, strAttribute, strAbText);
+                if (depth <= (Nodearray.Length - 1)) InsertNode(strNodeName, strAttribute, strAbText);
             }
             // Resets depth for the next call; each nested return also runs this, which is harmless
             // since the deeper call has finished.
-            i = 1;
+            depth = 1;
         }
 
         /// <summary>　　　　
