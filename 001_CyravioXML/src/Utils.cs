@@ -43,7 +43,7 @@ namespace Cyravio.Common
         /// </summary>
         /// <param name="strContent">字符串</param>
         /// <param name="strSplit">分隔字符串</param>
-        public static string[] SupString(string strContent, string strSplit)
+        public static string[] SplitString(string strContent, string strSplit)
         {
             return strContent.Split(new string[] { strSplit }, StringSplitOptions.None);
         }

@@ -87,7 +87,7 @@ namespace Cyravio.XML
             if (strNodeName.IndexOf("/") != -1)
             {
 
-                string[] Nodearray = Utils.SupString(strNodeName, "/");
+                string[] Nodearray = Utils.SplitString(strNodeName, "/");
                 string parentPath = null;
                 // Builds the parent path from the first depth segments, e.g. "a/b/c" with depth = 2
                 // gives "a/b" and the child to handle is "c".
