@@ -70,7 +70,7 @@ namespace Cyravio.XML
             {
                 // Any failure, including a malformed file, is rethrown as ArgumentNullException
                 // with the original message only.
-                throw new ArgumentNullException(string.Format("Cyravio.XML._XML(string strPath, string root),创建{0}发生错误!错误原因:{1}.", strPath, ex.Message.ToString()));
+                throw new ArgumentNullException(string.Format("Cyravio.XML._XML(string strPath, string root),创建{0}发生错误!错误原因:{1}.", strPath, ex.Message));
             }
         }
 
@@ -232,7 +232,7 @@ namespace Cyravio.XML
             DataSet Ds = new DataSet();
             XmlNode node = objXmlDoc.SelectSingleNode(XmlPathNode);
             // A missing or empty node gives an empty DataSet rather than an error.
-            if ((node == null || "".Equals(node.InnerXml))) { return new DataSet(); }
+            if (node == null || "".Equals(node.InnerXml)) { return new DataSet(); }
             StringReader sr = new StringReader(node.OuterXml);
             Ds.ReadXml(sr);
             return Ds;
@@ -246,7 +246,7 @@ namespace Cyravio.XML
         {
             DataSet Ds = this.GetDataSt(XmlPathNode);
             // No tables means an empty DataTable, so callers never get null.
-            if ((Ds.Tables.Count <= 0)) { return new DataTable(); }
+            if (Ds.Tables.Count <= 0) { return new DataTable(); }
             return Ds.Tables[0];
         }
         /// <summary>
